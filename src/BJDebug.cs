@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BJDebug {
+    public static void Log(object message) {
+        Debug.Log(message);
+    }
+}

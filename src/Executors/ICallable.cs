@@ -1,0 +1,7 @@
+namespace Executors
+{
+    public interface ICallable<T>
+    {
+        T Call();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Executors
+{
+    public interface IPoolable
+    {
+        void Create();
+        void New();
+        void Delete();
+    }
+}
