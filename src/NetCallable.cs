@@ -19,7 +19,8 @@ public class NetCallable : ICallable<NetResponse> {
             BJDebug.Log("[NetCallable] Connect " + this.request.IP + ":" + this.request.Port + " Code:" + this.request.GetCodeCMD() + " IsAsync:" + this.request.IsAsync);
         }
         String ip = this.request.IP;
-        this.client = new TcpClient();
+        // Disposed when Call ends, also when it throws.
+        using TcpClient owned = this.client = new TcpClient();
         this.client.SendTimeout = this.timeOut;
         this.client.ReceiveTimeout = this.timeOut;
         this.client.NoDelay = false;
@@ -72,7 +73,7 @@ public class NetCallable : ICallable<NetResponse> {
 
         if (this.request.IsDevelop()) {
             // Length counts characters, not bytes.
-            if (response.Body.Length > 10000) {
+            if (response.Body?.Length > 10000) {
                 BJDebug.Log("[NetCallable] Recv Code:" + this.request.GetCodeCMD() + " IsAsync:" + this.request.IsAsync + " Body:Response Body is large than 10000B");
             }else {
                 BJDebug.Log("[NetCallable] Recv Code:" + this.request.GetCodeCMD() + " IsAsync:" + this.request.IsAsync + " Body:" + response.Body);
