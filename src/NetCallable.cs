@@ -18,14 +18,13 @@ public class NetCallable : ICallable<NetResponse> {
         if (request.IsDevelop()) {
             BJDebug.Log("[NetCallable] Connect " + this.request.IP + ":" + this.request.Port + " Code:" + this.request.GetCodeCMD() + " IsAsync:" + this.request.IsAsync);
         }
-        String ip = this.request.IP;
         // Disposed when Call ends, also when it throws.
         using TcpClient owned = this.client = new TcpClient();
         this.client.SendTimeout = this.timeOut;
         this.client.ReceiveTimeout = this.timeOut;
         this.client.NoDelay = false;
 
-        var result = this.client.BeginConnect(ip, this.request.Port, null, null);
+        var result = this.client.BeginConnect(this.request.IP, this.request.Port, null, null);
         var waitHandle = result.AsyncWaitHandle;
         try {
             // The connect wait is a fixed 15 seconds and does not use TimeOut. On timeout the
