@@ -29,7 +29,7 @@ public class NetCallable : ICallable<NetResponse> {
         try {
             // The connect wait is a fixed 15 seconds and does not use TimeOut. On timeout the
             // client is closed before throwing.
-            if (!result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(15), false)) {
+            if (!waitHandle.WaitOne(TimeSpan.FromSeconds(15), false)) {
                 this.client.Close();
                 throw new TimeoutException();
             }
